@@ -11,7 +11,7 @@ namespace ReadCard
     public partial class Form1 : Form
     {
         #region setting  
-        private static readonly Logger logger = LogManager.GetCurrentClassLogger();
+        private static readonly NLog.Logger logger = LogManager.GetCurrentClassLogger();
         static Form1 _f = null;
 
         private static WebSocketServer _ws = null;
@@ -92,6 +92,7 @@ namespace ReadCard
                 this.cardNo.Text = readCard[5];
                
              
+                var birthStr = readCard[2].Substring(6, 4) + "-" + readCard[2].Substring(10, 2) + "-" + readCard[2].Substring(12, 2);
                 RegisterInfo info = new RegisterInfo
                 {
                     Barcode = readCard[5],
@@ -99,7 +100,7 @@ namespace ReadCard
                     CardNo = readCard[5],
                     Name = readCard[1],
                     IdCardNo = readCard[2],
-                    Birthday = "birthStr",
+                    Birthday = birthStr,
                     Sex = readCard[4].Equals("1")? "男" : "女",
                     Type = "2"
                 };
@@ -294,5 +295,25 @@ namespace ReadCard
         public string CardNo { get => cardNo; set => cardNo = value; }
 		public string CardErrorCode { get => cardErrorCode; set => cardErrorCode = value; }
         public string CardErrorMsg { get => cardErrorMsg; set => cardErrorMsg = value; }
+    }
+
+    class RegisterInfo
+    {
+        private string barcode;
+        private string readerAccount;
+        private string cardNo;
+        private string name;
+        private string idCardNo;
+        private string birthday;
+        private string sex;
+        private string type;
+        public string Barcode { get => barcode; set => barcode = value; }
+        public string ReaderAccount { get => readerAccount; set => readerAccount = value; }
+        public string CardNo { get => cardNo; set => cardNo = value; }
+        public string Name { get => name; set => name = value; }
+        public string IdCardNo { get => idCardNo; set => idCardNo = value; }
+        public string Birthday { get => birthday; set => birthday = value; }
+        public string Sex { get => sex; set => sex = value; }
+        public string Type { get => type; set => type = value; }
     }
 }

@@ -57,7 +57,7 @@ namespace ReadCard.Tests
             }
         }
 
-        void ClickRead() => OnUi(() => { ((Button)form.Controls.Find("read", true)[0]).PerformClick(); return 0; });
+        void Click(string button) => OnUi(() => { ((Button)form.Controls.Find(button, true)[0]).PerformClick(); return 0; });
 
         [Fact]
         public void Register_sends_the_card_with_its_birthday_and_shows_it()
@@ -95,12 +95,12 @@ namespace ReadCard.Tests
         public void Read_button_fills_the_fields_and_clear_empties_the_log()
         {
             Card.Put("info=B7|李四|440101198512250021|16|2|66");
-            ClickRead();
+            Click("read");
             Assert.Equal("李四", Field("name"));
             Assert.Equal("港澳台居住证", Field("cardType"));
             Assert.Equal("女", Field("gender"));
             Assert.Contains("读卡结果: B7|李四", Field("logPrint"));
-            OnUi(() => { ((Button)form.Controls.Find("checkUpdate", true)[0]).PerformClick(); return 0; });
+            Click("checkUpdate");
             Assert.Equal("", Field("logPrint"));
         }
 
@@ -129,7 +129,7 @@ namespace ReadCard.Tests
             for (int i = 0; i < types.Length; i++)
             {
                 Card.Put("info=A1|王五|110101199003071234|" + types[i] + "|1|9");
-                ClickRead();
+                Click("read");
                 Assert.Equal(names[i], Field("cardType"));
             }
             var genders = new[] { "1", "2", "x" };
@@ -137,7 +137,7 @@ namespace ReadCard.Tests
             for (int i = 0; i < genders.Length; i++)
             {
                 Card.Put("info=A1|王五|110101199003071234|00|" + genders[i] + "|9");
-                ClickRead();
+                Click("read");
                 Assert.Equal(genderNames[i], Field("gender"));
             }
         }

@@ -308,14 +308,15 @@ namespace ReadCard
                 info += ",\"sex\":\"" + sex + "\"";
                 info += "}";
                 info += "}";
-                // The handle is closed only on this success path. The catch block does not call
-                // hs_exit.
+                // The handle is closed here on success. The catch block closes it if an exception
+                // occurs.
                 ReadCardDLL.hs_exit(icdev);
 
                 return info;
             }
             catch (Exception)
             {
+                ReadCardDLL.hs_exit(icdev);
                 return "{\"errorCode\":\"-1\",\"errorMessage\":\"读取社保卡信息失败\"}";
             }
         }
@@ -392,6 +393,7 @@ namespace ReadCard
             catch (Exception ex)
             {
                 Log.LogInfo(ex.Message);
+                ReadCardDLL.hs_exit(icdev);
                 return "{\"errorCode\":\"-1\",\"errorMessage\":\"读取社保卡号失败\"}";
             }
         }
@@ -543,7 +545,7 @@ namespace ReadCard
                 uid = uid.ToUpper();
 
                 byte[] name = new byte[32];
-                retstr = ReadCardDLL.hs_i_d_query_name_2(icdev, name);
+                retstr = ReadCardDLL.hs_i_d_query_name_2(serial, name);
 
                 if (retstr != 0)
                 {
@@ -554,7 +556,7 @@ namespace ReadCard
                 name1 = CheckStr(name1);
 
                 byte[] sex = new byte[8];
-                retstr = ReadCardDLL.hs_i_d_query_sex_2(icdev, sex);
+                retstr = ReadCardDLL.hs_i_d_query_sex_2(serial, sex);
 
                 if (retstr != 0)
                 {
@@ -565,7 +567,7 @@ namespace ReadCard
                 sex1 = CheckStr(sex1);
 
                 byte[] nation = new byte[32];
-                retstr = ReadCardDLL.hs_i_d_query_nation_2(icdev, nation);
+                retstr = ReadCardDLL.hs_i_d_query_nation_2(serial, nation);
 
                 if (retstr != 0)
                 {
@@ -576,7 +578,7 @@ namespace ReadCard
                 nation1 = CheckStr(nation1);
 
                 byte[] address = new byte[32];
-                retstr = ReadCardDLL.hs_i_d_query_address_2(icdev, address);
+                retstr = ReadCardDLL.hs_i_d_query_address_2(serial, address);
 
                 if (retstr != 0)
                 {
@@ -617,10 +619,12 @@ namespace ReadCard
                 // never adds to an older one.
                 File.Delete("C://xy.wlt");
                 string path = "C://xy.wlt";
-                FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write);
-                fs.Write(photo1, 0, photo1.Length);
-                fs.Flush();
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write))
+                {
+                    fs.Write(photo1, 0, photo1.Length);
+                    fs.Flush();
+                    fs.Close();
+                }
                 byte[] picpathBytes = System.Text.Encoding.Default.GetBytes("C://xy.wlt");
                 // Unlike the hs_ calls, GetBmp is treated as successful only when it returns 1.
                 retstr = ReadCardDLL.GetBmp(picpathBytes, 2);
@@ -651,7 +655,7 @@ namespace ReadCard
             catch (Exception ex)
             {
                 ReadCardDLL.hs_exit(icdev);
-                return "{\"errorCode\":\"-2\",\"errorMessage\":\"" + ex.Message + "\"}";
+                return "{\"errorCode\":\"-2\",\"errorMessage\":\"" + ex.Message.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
             }
         }
 
@@ -739,9 +743,12 @@ namespace ReadCard
                 retstr = ReadCardDLL.hs_beep(icdev, 10);
 
                 int serial = 0;
-                // The serial is not checked here. A failed start goes straight to the photo query
-                // with that value.
                 serial = ReadCardDLL.hs_start_i_d(icdev);
+                if (serial <= 0)
+                {
+                    ReadCardDLL.hs_exit(icdev);
+                    return "{\"errorCode\":\"-1\",\"errorMessage\":\"读取身份证信息失败" + retstr + "\"}";
+                }
 
 
 
@@ -760,13 +767,19 @@ namespace ReadCard
 
                 File.Delete("C://xy.wlt");
                 string path = "C://xy.wlt";
-                FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write);
-                fs.Write(photo1, 0, photo1.Length);
-                fs.Flush();
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write))
+                {
+                    fs.Write(photo1, 0, photo1.Length);
+                    fs.Flush();
+                    fs.Close();
+                }
                 byte[] picpathBytes = System.Text.Encoding.Default.GetBytes("C://xy.wlt");
                 retstr = ReadCardDLL.GetBmp(picpathBytes, 2);
-
+                if (retstr != 1)
+                {
+                    ReadCardDLL.hs_exit(icdev);
+                    return "{\"errorCode\":\"-1\",\"errorMessage\":\"读取身份证信息失败" + retstr + "\"}";
+                }
                 
                 ReadCardDLL.hs_exit(icdev);
 
@@ -778,7 +791,7 @@ namespace ReadCard
             {
                 Log.LogInfo(ex.Message);
                 ReadCardDLL.hs_exit(icdev);
-                return "{\"errorCode\":\"-2\",\"errorMessage\":\"" + ex.Message + "\"}";
+                return "{\"errorCode\":\"-2\",\"errorMessage\":\"" + ex.Message.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"}";
             }
         }
 
@@ -870,18 +883,19 @@ namespace ReadCard
         }
         /// <summary>
         /// Returns "0" when the bytes decode as an image and are saved as BMP at the fixed path.
-        /// Otherwise it returns the exception message. The stream is not closed when decoding
-        /// throws.
+        /// Otherwise it returns the exception message.
         /// </summary>
         public static string ShowImgByByte(byte[] imgBytesIn)
         {
             try
             {
                 string path = @"D:\2.bmp";
-                MemoryStream ms = new MemoryStream(imgBytesIn);
-                Bitmap img = new Bitmap(ms);
-                img.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
-                ms.Close();
+                using (MemoryStream ms = new MemoryStream(imgBytesIn))
+                using (Bitmap img = new Bitmap(ms))
+                {
+                    img.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
+                    ms.Close();
+                }
             }
             catch (Exception ex)
             {

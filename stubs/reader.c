@@ -9,6 +9,10 @@
  * connected (hs_init returns -1); a missing file, or one without the fields asked for, means no
  * card. Fields marked (hex) hold bytes written as hex digits.
  *
+ * Like the device's port, one handle is open at a time: hs_init fails until hs_exit closes the
+ * last one. The hs_i_d_query_* calls and hs_end_i_d take the serial of the ID card session that
+ * hs_start_i_d began, and fail with any other value.
+ *
  * Fields:
  *   info                 市民卡号|姓名|证件号码|证件类型|性别|卡号 (CardReadCardInfo)
  *   SNR                  M1 serial, as text (hs_card_n_hex)
@@ -33,7 +37,7 @@
 #include <string.h>
 #include <strings.h>
 
-enum { OK = 0, NO_READER = 1, NO_CARD = 2, WRONG_KEY = 3 };
+enum { OK = 0, NO_READER = 1, NO_CARD = 2, WRONG_KEY = 3, NO_SESSION = 4, PORT_BUSY = 5 };
 
 /* Copies the card's value of name into out, at most max - 1 bytes; returns OK or an error code. */
 static int field(const char *name, char *out, int max)
@@ -101,19 +105,27 @@ static int hex_field(const char *name, unsigned char *out, int max)
     return count;
 }
 
-static int handles, sessions, authenticated;
+/* Serials are counted from 1001, so that a device handle is never taken for one. */
+static int handles, open_handle, sessions = 1000, session, authenticated;
 static char loaded_key[13];
 
 int hs_init(short port, int baud)
 {
     if (!getenv("CARD_FILE"))
         return -NO_READER;
+    if (open_handle)
+        return -PORT_BUSY;
     loaded_key[0] = 0;
     authenticated = 0;
-    return ++handles;
+    return open_handle = ++handles;
 }
 
-int hs_exit(int icdev) { return OK; }
+int hs_exit(int icdev)
+{
+    if (icdev == open_handle)
+        open_handle = 0;
+    return OK;
+}
 
 int hs_beep(int icdev, unsigned char msec) { return OK; }
 
@@ -182,42 +194,57 @@ int hs_ReadMFEF05(int icdev, char *a1, char *a2, char *a3, char *a4, char *a5, c
 int hs_start_i_d(int icdev)
 {
     char number[76];
-    return field("IDCardNo", number, sizeof number) == OK ? ++sessions : 0;
+    return session = field("IDCardNo", number, sizeof number) == OK ? ++sessions : 0;
 }
 
-int hs_i_d_query_id_number_2(int p, char *number) { return field("IDCardNo", number, 32); }
+/* Whether p is the serial of the session that hs_start_i_d began. */
+static int in_session(int p) { return p > 0 && p == session; }
 
-int hs_i_d_query_name_2(int p, char *name) { return field("name", name, 32); }
+int hs_i_d_query_id_number_2(int p, char *number)
+{
+    return in_session(p) ? field("IDCardNo", number, 32) : NO_SESSION;
+}
 
-int hs_i_d_query_sex_2(int p, char *sex) { return field("sex", sex, 8); }
+int hs_i_d_query_name_2(int p, char *name) { return in_session(p) ? field("name", name, 32) : NO_SESSION; }
 
-int hs_i_d_query_nation_2(int p, char *nation) { return field("nation", nation, 32); }
+int hs_i_d_query_sex_2(int p, char *sex) { return in_session(p) ? field("sex", sex, 8) : NO_SESSION; }
 
-int hs_i_d_query_address_2(int p, char *address) { return field("address", address, 32); }
+int hs_i_d_query_nation_2(int p, char *nation) { return in_session(p) ? field("nation", nation, 32) : NO_SESSION; }
+
+int hs_i_d_query_address_2(int p, char *address) { return in_session(p) ? field("address", address, 32) : NO_SESSION; }
 
 /* Writes at most the 4 KB that the callers' photo buffer holds. */
 int hs_i_d_query_photo_2(int p, unsigned char *photo)
 {
+    if (!in_session(p))
+        return NO_SESSION;
     return hex_field("photo", photo, 1024 * 4) < 0 ? NO_CARD : OK;
 }
 
 int hs_i_d_query_photo_len(int p)
 {
     unsigned char photo[1024 * 4];
-    int len = hex_field("photo", photo, sizeof photo);
+    int len = in_session(p) ? hex_field("photo", photo, sizeof photo) : -1;
     return len < 0 ? 0 : len;
 }
 
-int hs_end_i_d(int p) { return OK; }
+int hs_end_i_d(int p)
+{
+    if (!in_session(p))
+        return NO_SESSION;
+    session = 0;
+    return OK;
+}
 
-/* Stands in for turning the photo file at path into a picture: 1 when that file can be read. */
+/* Stands in for turning the photo file at path into a picture: 1 when that file can be read and
+ * holds a photo, else 0 (an empty file has none). */
 int GetBmp(const char *path, int image)
 {
     FILE *file = fopen(path, "rb");
-    if (!file)
-        return 0;
-    fclose(file);
-    return 1;
+    int photo = file && fgetc(file) != EOF;
+    if (file)
+        fclose(file);
+    return photo;
 }
 
 int hs_GetBankAccountNumber(int icdev, unsigned char modem, char *account)

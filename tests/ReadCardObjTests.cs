@@ -91,6 +91,9 @@ namespace ReadCard.Tests
             Card.Put(IdCard);
             Assert.Matches("^\\{\"errorCode\":\"0\",\"errorMessage\":\"--[1-9][0-9]*\"\\}$", ReadCardObj.ReadIDCard1());
             Assert.Equal(new byte[] { 0x57, 0x4C, 0x54, 0x01 }, File.ReadAllBytes("C://xy.wlt"));
+            // An empty photo is no picture: GetBmp fails, and so does the read.
+            Card.Put(Array.ConvertAll(IdCard, l => l.StartsWith("photo=") ? "photo=" : l));
+            Assert.Equal(Failure("读取身份证信息失败0\"}"), ReadCardObj.ReadIDCard1());
         }
 
         [Fact]
@@ -127,7 +130,7 @@ namespace ReadCard.Tests
             (ReadCardObj.ReadIDCard, "读取身份证信息失败0"),
             (ReadCardObj.ReadIDCardInfo, "读取身份证信息失败0"),
             (ReadCardObj.ReadBankCard, "读取银行卡信息失败2"),
-            (ReadCardObj.ReadIDCard1, "读取身份证信息失败2"),
+            (ReadCardObj.ReadIDCard1, "读取身份证信息失败0"),
             (ReadCardObj.GetQrcode, "获取扫码结果失败2"),
         };
 
@@ -161,6 +164,9 @@ namespace ReadCard.Tests
         {
             Card.Put(Array.ConvertAll(InsuCard, l => l.StartsWith("EF06.CardNumber") ? "EF06.CardNumber=1101011990" : l));
             Assert.Equal(Failure("读取社保卡信息失败\"}"), ReadCardObj.ReadINSUCardInfo());
+            // The failed read closed the reader, so the next one opens it again.
+            Card.Put(InsuCard);
+            Assert.StartsWith("{\"errorCode\":\"0\"", ReadCardObj.ReadINSUCardInfo());
         }
     }
 }

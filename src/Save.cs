@@ -64,7 +64,10 @@ namespace ReadCard
         public static bool SetKey(string key, string value)
         {
             Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            cfa.AppSettings.Settings[key].Value = value;
+            if (cfa.AppSettings.Settings[key] == null)
+                cfa.AppSettings.Settings.Add(key, value);
+            else
+                cfa.AppSettings.Settings[key].Value = value;
             cfa.Save(ConfigurationSaveMode.Modified);
             ConfigurationManager.RefreshSection("appSettings");
             return true;

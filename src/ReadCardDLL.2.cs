@@ -155,9 +155,13 @@ namespace ReadCard
         [System.Runtime.InteropServices.DllImport("HS_Reader.dll",
     CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
         public static extern short hs_i_d_query_photo_bmp_buffer(int idev, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray)] Byte[] BmpBuffer,ref int BmpLength);
+        /// <summary>
+        /// Returns the reader's own narrow (ANSI) string, which the caller must not free: read it
+        /// with Marshal.PtrToStringAnsi.
+        /// </summary>
         [System.Runtime.InteropServices.DllImport("HS_Reader.dll",
-    CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]
-        public static extern string hs_i_d_query_id_number(int idev);
+    CharSet = System.Runtime.InteropServices.CharSet.Ansi, SetLastError = true)]
+        public static extern IntPtr hs_i_d_query_id_number(int idev);
 
         [System.Runtime.InteropServices.DllImport("HS_Reader.dll",
   CharSet = System.Runtime.InteropServices.CharSet.Auto, SetLastError = true)]

@@ -31,8 +31,8 @@ namespace ReadCard
                 switch (data)
                 {
                     case "0": //读卡
-
-                        var f = Form1._f.Do_Read_Card_For_Register();
+                        // Reads run on the window's thread, one at a time, as the 读卡 button's do.
+                        var f = (string)Form1._f.Invoke(new Func<string>(Form1._f.Do_Read_Card_For_Register));
                         if (f != null)
                         {
                             Send(f);
@@ -40,7 +40,7 @@ namespace ReadCard
 
                         break;
                     case "1": //读卡
-                        var o = Form1._f.Do_Read_Card();
+                        var o = (string)Form1._f.Invoke(new Func<string>(Form1._f.Do_Read_Card));
                         if (o != null)
                         {
                             Send(o);
@@ -92,7 +92,7 @@ namespace ReadCard
                 this.cardNo.Text = readCard[5];
                
              
-                var birthStr = readCard[2].Substring(6, 4) + "-" + readCard[2].Substring(10, 2) + "-" + readCard[2].Substring(12, 2);
+                var birthStr = readCard[2].Length < 14 ? "" : readCard[2].Substring(6, 4) + "-" + readCard[2].Substring(10, 2) + "-" + readCard[2].Substring(12, 2);
                 RegisterInfo info = new RegisterInfo
                 {
                     Barcode = readCard[5],
@@ -216,9 +216,10 @@ namespace ReadCard
         }
         private static void WebSocket() 
         {
-            _ws = new WebSocketServer(10);
-            
-            _ws.AddWebSocketService<ScannerHandler>("/a");
+            _ws = new WebSocketServer(System.Net.IPAddress.Loopback, 10);
+            // This machine only; a browser page only when the AllowedOrigins setting lists its origin.
+            _ws.AddWebSocketService<ScannerHandler>("/a", h => h.OriginValidator = origin =>
+                origin == null || Array.IndexOf(Save.GetKey("AllowedOrigins", "").Split(','), origin) >= 0);
             _ws.Start();
             
             Console.WriteLine("WebSocket 启动");
@@ -233,6 +234,7 @@ namespace ReadCard
         #region menu
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing) return;
             e.Cancel = true;
             this.WindowState = FormWindowState.Minimized;
             this.Hide();

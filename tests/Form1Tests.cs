@@ -43,10 +43,11 @@ namespace ReadCard.Tests
 
         string Field(string name) => OnUi(() => form.Controls.Find(name, true)[0].Text);
 
-        static string Ask(string message, int waitMs = 5000)
+        static string Ask(string message, int waitMs = 5000, string origin = null)
         {
             using (var ws = new WebSocket("ws://127.0.0.1:10/a"))
             {
+                ws.Origin = origin;
                 string reply = null;
                 var got = new ManualResetEvent(false);
                 ws.OnMessage += (s, e) => { reply = e.Data; got.Set(); };
@@ -73,6 +74,37 @@ namespace ReadCard.Tests
             Assert.Equal("市民卡", Field("cardType"));
             Assert.Equal("男", Field("gender"));
             Assert.Equal("8800123456", Field("cardNo"));
+        }
+
+        [Fact]
+        public void Register_leaves_the_birthday_empty_for_a_number_that_holds_none()
+        {
+            Card.Put("info=A1|王五|E12345678|02|1|9");
+            Assert.Equal("", (string)JObject.Parse(Ask("0"))["Birthday"]);
+        }
+
+        [Fact]
+        public void Socket_reads_wait_for_the_windows_thread()
+        {
+            Card.Put("info=" + Info);
+            string reply = null;
+            var asker = new Thread(() => reply = Ask("1"));
+            Assert.False(OnUi(() => { asker.Start(); return asker.Join(1500); }), "answered while the window was busy");
+            asker.Join();
+            Assert.NotNull(reply);
+        }
+
+        [Fact]
+        public void Only_pages_from_origins_that_AllowedOrigins_lists_connect()
+        {
+            // tests/App.config lists http://localhost:8080.
+            using (var page = new WebSocket("ws://127.0.0.1:10/a") { Origin = "http://example.org" })
+            {
+                page.Connect();
+                Assert.NotEqual(WebSocketState.Open, page.ReadyState);
+            }
+            Card.Put("info=" + Info);
+            Assert.NotNull(Ask("1", 5000, "http://localhost:8080"));
         }
 
         [Fact]

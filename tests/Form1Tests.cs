@@ -9,25 +9,26 @@ using Xunit;
 
 namespace ReadCard.Tests
 {
-    // One Form1, run on its own UI thread as Program.Main runs it; its Load starts the server.
+    // One Form1, run on its own UI thread as Program.Main runs it; its Load starts the server, and
+    // the tests begin once it is shown.
     public class ShownForm
     {
         public readonly Form1 Form;
 
         public ShownForm()
         {
-            var loaded = new ManualResetEvent(false);
+            var shown = new ManualResetEvent(false);
             Form1 form = null;
             var ui = new Thread(() =>
             {
                 form = new Form1();
-                form.Load += (s, e) => loaded.Set();
+                form.Shown += (s, e) => shown.Set();
                 Application.Run(form);
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
             ui.Start();
-            Assert.True(loaded.WaitOne(30000), "Form1 did not load");
+            Assert.True(shown.WaitOne(30000), "Form1 was not shown");
             Form = form;
         }
     }

@@ -23,7 +23,7 @@ namespace ReadCard
             this.outMenu = new System.Windows.Forms.ToolStripMenuItem();
             this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
             this.logPrint = new System.Windows.Forms.TextBox();
-            this.checkUpdate = new System.Windows.Forms.Button();
+            this.clearPrint = new System.Windows.Forms.Button();
             this.read = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.cardNo = new System.Windows.Forms.TextBox();
@@ -75,15 +75,15 @@ namespace ReadCard
             this.logPrint.TabIndex = 15;
             this.logPrint.WordWrap = false;
             // 
-            // checkUpdate
+            // clearPrint
             // 
-            this.checkUpdate.Location = new System.Drawing.Point(41, 152);
-            this.checkUpdate.Name = "checkUpdate";
-            this.checkUpdate.Size = new System.Drawing.Size(75, 23);
-            this.checkUpdate.TabIndex = 14;
-            this.checkUpdate.Text = "清空日志";
-            this.checkUpdate.UseVisualStyleBackColor = true;
-            this.checkUpdate.Click += new System.EventHandler(this.clear_print_Click);
+            this.clearPrint.Location = new System.Drawing.Point(41, 152);
+            this.clearPrint.Name = "clearPrint";
+            this.clearPrint.Size = new System.Drawing.Size(75, 23);
+            this.clearPrint.TabIndex = 14;
+            this.clearPrint.Text = "清空日志";
+            this.clearPrint.UseVisualStyleBackColor = true;
+            this.clearPrint.Click += new System.EventHandler(this.clear_print_Click);
             // 
             // read
             // 
@@ -225,7 +225,7 @@ namespace ReadCard
             this.AutoValidate = System.Windows.Forms.AutoValidate.EnablePreventFocusChange;
             this.ClientSize = new System.Drawing.Size(284, 394);
             this.Controls.Add(this.logPrint);
-            this.Controls.Add(this.checkUpdate);
+            this.Controls.Add(this.clearPrint);
             this.Controls.Add(this.read);
             this.Controls.Add(this.groupBox1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -249,7 +249,7 @@ namespace ReadCard
         private System.Windows.Forms.NotifyIcon notifyIcon1;
         private System.Windows.Forms.ToolStripMenuItem outMenu;
         private System.Windows.Forms.TextBox logPrint;
-        private System.Windows.Forms.Button checkUpdate;
+        private System.Windows.Forms.Button clearPrint;
         private System.Windows.Forms.Button read;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.TextBox cardNo;

@@ -12,7 +12,7 @@ namespace ReadCard
     {
         #region setting  
         private static readonly NLog.Logger logger = LogManager.GetCurrentClassLogger();
-        static Form1 _f = null;
+        static Form1 _form = null;
 
         private static WebSocketServer _ws = null;
 
@@ -32,18 +32,18 @@ namespace ReadCard
                 {
                     case "0": //读卡
                         // Reads run on the window's thread, one at a time, as the 读卡 button's do.
-                        var f = (string)Form1._f.Invoke(new Func<string>(Form1._f.Do_Read_Card_For_Register));
-                        if (f != null)
+                        var registerJson = (string)Form1._form.Invoke(new Func<string>(Form1._form.Do_Read_Card_For_Register));
+                        if (registerJson != null)
                         {
-                            Send(f);
+                            Send(registerJson);
                         }
 
                         break;
                     case "1": //读卡
-                        var o = (string)Form1._f.Invoke(new Func<string>(Form1._f.Do_Read_Card));
-                        if (o != null)
+                        var cardJson = (string)Form1._form.Invoke(new Func<string>(Form1._form.Do_Read_Card));
+                        if (cardJson != null)
                         {
-                            Send(o);
+                            Send(cardJson);
                         }
                         break;
                     case "2":
@@ -64,7 +64,7 @@ namespace ReadCard
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Location =
                 new System.Drawing.Point((Screen.PrimaryScreen.WorkingArea.Width - this.Width) / 2, (Screen.PrimaryScreen.WorkingArea.Height - this.Height) / 2);
-            _f = this;
+            _form = this;
             
         }
 
@@ -75,9 +75,9 @@ namespace ReadCard
             string cardJson =null;
             var cardReadCardInfo = new StringBuilder(128);
             var cardErrMsg = new StringBuilder(500);
-            int f = AppDll.CardReadCardInfo(cardReadCardInfo);
+            int errCode = AppDll.CardReadCardInfo(cardReadCardInfo);
 
-            if (f == 0)
+            if (errCode == 0)
             {
                 logger.Info("读卡结果: " + cardReadCardInfo);
                 logPrint.AppendText("读卡结果: " + cardReadCardInfo + Environment.NewLine);
@@ -110,8 +110,8 @@ namespace ReadCard
             }
             else
             {
-                AppDll.CardGetErrMessage(f, cardErrMsg);
-                var errMsg = String.Format("{0}", cardErrMsg);
+                AppDll.CardGetErrMessage(errCode, cardErrMsg);
+                var errMsg = cardErrMsg.ToString();
                 logger.Info(errMsg);
                 logPrint.AppendText(DateTime.Now.ToString("HH:mm:ss") + ": " + errMsg + Environment.NewLine);
             }
@@ -124,9 +124,9 @@ namespace ReadCard
             string cardJson = null;
             var cardReadCardInfo = new StringBuilder(128);
             var cardErrMsg = new StringBuilder(500);
-            int f = AppDll.CardReadCardInfo(cardReadCardInfo);
+            int errCode = AppDll.CardReadCardInfo(cardReadCardInfo);
 
-            if (f == 0)
+            if (errCode == 0)
             {
                 logger.Info("读卡结果: " + cardReadCardInfo );
                 logPrint.AppendText("读卡结果: " + cardReadCardInfo + Environment.NewLine);
@@ -141,19 +141,19 @@ namespace ReadCard
                 this.cardNo.Text = readCard[5];
 
 
-                CardsType ir = new CardsType
+                CardsType card = new CardsType
                 {
                     CardType = "1",
                     CardNo = readCard[5],
                 };
-                cardJson = JsonConvert.SerializeObject(ir, Formatting.Indented, Jss);
+                cardJson = JsonConvert.SerializeObject(card, Formatting.Indented, Jss);
                 logger.Info("读卡信息：" + Environment.NewLine + cardJson);
 
             }
             else
             {
-                AppDll.CardGetErrMessage(f, cardErrMsg);
-                var errMsg = String.Format("{0}", cardErrMsg);
+                AppDll.CardGetErrMessage(errCode, cardErrMsg);
+                var errMsg = cardErrMsg.ToString();
                 logger.Info(errMsg);
                 logPrint.AppendText(DateTime.Now.ToString("HH:mm:ss") + ": " + errMsg + Environment.NewLine);
             }

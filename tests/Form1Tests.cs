@@ -133,7 +133,7 @@ namespace ReadCard.Tests
             Assert.Equal("港澳台居住证", Field("cardType"));
             Assert.Equal("女", Field("gender"));
             Assert.Contains("读卡结果: B7|李四", Field("logPrint"));
-            Click("checkUpdate");
+            Click("clearPrint");
             Assert.Equal("", Field("logPrint"));
         }
 

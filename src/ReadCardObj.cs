@@ -93,7 +93,6 @@ namespace ReadCard
 
 
                 string str = "";//读到的卡号
-                str = "";
                 // Each byte becomes two lowercase hex digits. For example, 0x0A becomes "0a", 0xB3
                 // becomes "b3" and 0x00 becomes "00". A byte of 255 ends the number, so any later
                 // bytes are dropped.
@@ -116,7 +115,7 @@ namespace ReadCard
                 retstr = ReadCardDLL.hs_exit(icdev);
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 ReadCardDLL.hs_exit(icdev);
                 return "{\"errorCode\":\"-1\",\"errorMessage\":\"读卡错误\"}";
@@ -131,8 +130,6 @@ namespace ReadCard
         /// <returns></returns>
         public static string ReadIDCardInfoOld()
         {
-            string cardUID = "";
-            string SNR = "";
             int icdev = 0;
             int retstr;
             try
@@ -174,7 +171,6 @@ namespace ReadCard
                 }
 
                 string str = "";//读到的卡片UID
-                str = "";
                 // The same hex rendering is used as in ReadAdmCard, but zero bytes are kept and
                 // the result is converted to upper case. For example, the bytes 0A 00 FF give
                 // "0A00FF".
@@ -289,11 +285,10 @@ namespace ReadCard
                 address = CheckStr(address);
 
 
-                string birth = "";
                 // The birth date is taken from characters 6 to 13 of the number, giving
                 // "yyyy-MM-dd". For example, "ABCDEF19900307…" gives "1990-03-07". A number
                 // shorter than 14 characters throws, and the catch returns the generic failure.
-                birth = cardNo.Substring(6, 4) + "-" + cardNo.Substring(10, 2) + "-" + cardNo.Substring(12, 2);
+                string birth = cardNo.Substring(6, 4) + "-" + cardNo.Substring(10, 2) + "-" + cardNo.Substring(12, 2);
 
 
                 string info = "{";
@@ -365,27 +360,27 @@ namespace ReadCard
                 // becomes one character until a zero byte or the end of the buffer is reached. For
                 // example, '4','1' gives 0x41, which is 'A'.
                 int i = 4;
-                string str1 = "";
-                string str2 = "";
-                string str3 = "";
-                string str4 = "";
+                string highDigit = "";
+                string lowDigit = "";
+                string hexPair = "";
+                string cardNo = "";
                 while (i < CertNo.Length && CertNo[i] != 0)
                 {
 
-                    str1 = ((char)CertNo[i]).ToString();
+                    highDigit = ((char)CertNo[i]).ToString();
                     // This reads CertNo[i + 1] without a bound check. An odd run of digits
                     // reaching byte 63 throws, and a non-hex digit makes Convert.ToInt32 throw.
                     // Both cases end in the catch.
-                    str2 = ((char)CertNo[i + 1]).ToString();
+                    lowDigit = ((char)CertNo[i + 1]).ToString();
                     i = i + 2;
-                    str3 = str1 + str2;
-                    int p = Convert.ToInt32(str3, 16);
-                    str4 = str4 + ((char)p).ToString(); ;
+                    hexPair = highDigit + lowDigit;
+                    int code = Convert.ToInt32(hexPair, 16);
+                    cardNo = cardNo + ((char)code).ToString();
                 }
 
                 string info = "{";
                 info += "\"errorCode\":\"0\",\"errorMessage\":\"\"";
-                info += ",\"cardNo\":\"" + str4 + "\"";
+                info += ",\"cardNo\":\"" + cardNo + "\"";
                 info += "}";
                 ReadCardDLL.hs_exit(icdev);
                 return info;
@@ -414,10 +409,9 @@ namespace ReadCard
                 }
                 retstr = ReadCardDLL.hs_beep(icdev, 10);
 
-                int serial = 0;
                 // A positive return value is a session serial for the hs_i_d_query_* calls, and
                 // any other value is treated as a failure.
-                serial = ReadCardDLL.hs_start_i_d(icdev);
+                int serial = ReadCardDLL.hs_start_i_d(icdev);
                 if (serial <= 0)
                 {
                     ReadCardDLL.hs_exit(icdev);
@@ -498,8 +492,7 @@ namespace ReadCard
 
                 retstr = ReadCardDLL.hs_beep(icdev, 10);
 
-                int serial = 0;
-                serial = ReadCardDLL.hs_start_i_d(icdev);
+                int serial = ReadCardDLL.hs_start_i_d(icdev);
                 if (serial <= 0)
                 {
                     ReadCardDLL.hs_exit(icdev);
@@ -589,12 +582,10 @@ namespace ReadCard
                 string address1 = System.Text.Encoding.Default.GetString(address);
                 address1 = CheckStr(address1);
 
-                string IDCardNo1 = cardNo;
-                string birth = "";
                 // This uses the same characters 6 to 13 slice as ReadINSUCardInfo. A number
                 // shorter than 14 characters throws, and the catch returns code -2 with the
                 // exception message.
-                birth = IDCardNo1.Substring(6, 4) + "-" + IDCardNo1.Substring(10, 2) + "-" + IDCardNo1.Substring(12, 2);
+                string birth = cardNo.Substring(6, 4) + "-" + cardNo.Substring(10, 2) + "-" + cardNo.Substring(12, 2);
 
 
 
@@ -646,7 +637,7 @@ namespace ReadCard
                 info += ",\"nation\":\"" + nation1 + "\"";
                 info += ",\"birth\":\"" + birth + "\"";
                 info += ",\"address\":\"" + address1 + "\"";
-                info += ",\"IDCardNo\":\"" + IDCardNo1 + "\"";
+                info += ",\"IDCardNo\":\"" + cardNo + "\"";
                 info += "}";
                 info += "}";
                 return info;
@@ -742,8 +733,7 @@ namespace ReadCard
 
                 retstr = ReadCardDLL.hs_beep(icdev, 10);
 
-                int serial = 0;
-                serial = ReadCardDLL.hs_start_i_d(icdev);
+                int serial = ReadCardDLL.hs_start_i_d(icdev);
                 if (serial <= 0)
                 {
                     ReadCardDLL.hs_exit(icdev);
@@ -860,16 +850,15 @@ namespace ReadCard
         public static string CheckStr(string str)
         {
             int length = str.Length;
-            string neweStr = "";
+            string newStr = "";
             for (int i = 0; i < length; i++)
             {
                 if (System.Text.Encoding.ASCII.GetBytes(str.Substring(i, 1))[0] > 0)
                 {
-                    string A = str.Substring(i, 1);
-                    neweStr += A;
+                    newStr += str.Substring(i, 1);
                 }
             }
-            return neweStr;
+            return newStr;
 
         }
         /// <summary>
@@ -877,8 +866,7 @@ namespace ReadCard
         /// </summary>
         static void Main(string[] args)
         {
-            string a = ReadCardObj.ReadINSUCardInfo();
-            Console.WriteLine(a);
+            Console.WriteLine(ReadCardObj.ReadINSUCardInfo());
             Console.ReadKey();
         }
         /// <summary>

@@ -121,16 +121,16 @@ namespace ReadCard
          /// field that follows it.
          /// </summary>
          [DllImport("HsReadCardAPI.dll", CallingConvention = CallingConvention.Cdecl)]
-         public static extern int hs_ReadMFEF06(int icdev, byte[] Account, byte[] Account2, byte[] Account3, byte[] Account4,
-             byte[] Account5, byte[] Account6, byte[] Account7);
+         public static extern int hs_ReadMFEF06(int icdev, byte[] CardNumber, byte[] Name, byte[] Extra, byte[] SexCode,
+             byte[] EthnicGroup, byte[] DetailAddress, byte[] CertNo);
 
          /// <summary>
          /// This has the same seven-buffer shape as hs_ReadMFEF06, but the callers give the buffers
          /// different meanings by position.
          /// </summary>
          [DllImport("HsReadCardAPI.dll", CallingConvention = CallingConvention.Cdecl)]
-         public static extern int hs_ReadMFEF05(int icdev, byte[] Account, byte[] Account2, byte[] Account3, byte[] Account4,
-             byte[] Account5, byte[] Account6, byte[] Account7);
+         public static extern int hs_ReadMFEF05(int icdev, byte[] CardNumber, byte[] Name, byte[] SexCode, byte[] EthnicGroup,
+             byte[] Birthday, byte[] DetailAddress, byte[] CertNo);
 
     }
 }

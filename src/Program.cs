@@ -14,8 +14,8 @@ namespace ReadCard
         [STAThread]
         static void Main()
         {
-            Mutex mutex = new Mutex(false, Assembly.GetExecutingAssembly().FullName, out bool Ret);//使用互斥体来实现进程的唯一性
-            if (Ret)//没有进程存在创建窗口
+            Mutex mutex = new Mutex(false, Assembly.GetExecutingAssembly().FullName, out bool createdNew);//使用互斥体来实现进程的唯一性
+            if (createdNew)//没有进程存在创建窗口
             {
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);

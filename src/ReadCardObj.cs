@@ -613,8 +613,6 @@ namespace ReadCard
                 using (FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write))
                 {
                     fs.Write(photo1, 0, photo1.Length);
-                    fs.Flush();
-                    fs.Close();
                 }
                 byte[] picpathBytes = System.Text.Encoding.Default.GetBytes("C://xy.wlt");
                 // Unlike the hs_ calls, GetBmp is treated as successful only when it returns 1.
@@ -760,8 +758,6 @@ namespace ReadCard
                 using (FileStream fs = new FileStream(path, FileMode.Append, FileAccess.Write))
                 {
                     fs.Write(photo1, 0, photo1.Length);
-                    fs.Flush();
-                    fs.Close();
                 }
                 byte[] picpathBytes = System.Text.Encoding.Default.GetBytes("C://xy.wlt");
                 retstr = ReadCardDLL.GetBmp(picpathBytes, 2);
@@ -882,7 +878,6 @@ namespace ReadCard
                 using (Bitmap img = new Bitmap(ms))
                 {
                     img.Save(path, System.Drawing.Imaging.ImageFormat.Bmp);
-                    ms.Close();
                 }
             }
             catch (Exception ex)
